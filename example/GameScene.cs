@@ -1,9 +1,11 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-// What Unity's GameScene file would hold, made in code: the one place the scene is built, for the start and the tests.
+// Builds in code what Unity's GameScene file would hold.
 public static class GameScene
 {
+    static SpriteController explosion;
+
     public static void Load()
     {
         SceneManager.builders["GameScene"] = Build;
@@ -12,27 +14,24 @@ public static class GameScene
 
     static void Build()
     {
-        var explosion = Prefab().AddComponent<SpriteController>();
+        explosion = Prefab().AddComponent<SpriteController>();
         explosion.gameObject.AddComponent<SpriteRenderer>();
-        explosion.sprites = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
+        explosion.sprites = new[] { new Sprite(), new Sprite(), new Sprite() };
 
         var camera = new GameObject();
         camera.transform.position = new Vector3(0, 20, 0);
-        camera.AddComponent<Camera>().orthographicSize = 12;
+        camera.AddComponent<Camera>();
         camera.AddComponent<CameraController>().speed = 3;
 
-        var planet = new GameObject();
-        Solid(planet, 1.5f, 10, explosion, 3);
-        planet.AddComponent<Planet>();
+        var planet = Solid(new GameObject(), 1.5f, 10).AddComponent<Planet>();
 
         var bullet = Prefab();
         bullet.AddComponent<Bullet>().speed = 25;
-        bullet.GetComponent<Bullet>().lifeTime = 2;
-        Collider(bullet, 0.2f, true);
+        Collider(bullet, 0.2f).isTrigger = true;
 
         var ship = Prefab();
         ship.AddComponent<Rigidbody>();
-        Collider(ship, 0.5f, false);
+        Collider(ship, 0.5f);
         var player = ship.AddComponent<PlayerController>();
         player.speed = 3;
         player.rotationSpeed = 5;
@@ -42,26 +41,20 @@ public static class GameScene
         shooter.shootPoint.parent = ship.transform;
         shooter.shootPoint.localPosition = new Vector3(0, 0, 1);
 
-        var small = Asteroid(0.5f, 1, explosion, new AsteroidController[0]);
+        var small = Asteroid(0.5f, 1);
         var asteroids = new GameObject().AddComponent<AsteroidSpawner>();
-        asteroids.spawner = Asteroid(1, 2, explosion, new[] { small, small });
+        asteroids.spawner = Asteroid(1, 2, small, small);
         asteroids.spawnRate = 3;
-        asteroids.speed = 2;
         asteroids.target = planet.transform;
-        asteroids.spawnRadius = 16;
-        asteroids.targetRadiusMax = 1.5f;
-        asteroids.targetRadiusMin = 0.5f;
 
         var enemies = new GameObject().AddComponent<EnemySpawner>();
-        enemies.spawnRadius = 16;
         enemies.spawnRate = 5;
-        enemies.spawner = new[] { Enemy(EnemyType.Chase, 3, explosion), Enemy(EnemyType.SpiralMove, 1.5f, explosion) };
+        enemies.spawner = new[] { Enemy(EnemyType.Chase), Enemy(EnemyType.SpiralMove) };
 
-        var manager = new GameObject();
-        manager.AddComponent<LineRenderer>();
-        var game = manager.AddComponent<GameManager>();
+        var game = new GameObject().AddComponent<GameManager>();
+        game.gameObject.AddComponent<LineRenderer>();
         game.playRadius = 12;
-        game.homePlanet = planet.GetComponent<Planet>();
+        game.homePlanet = planet;
         game.playerShip = player;
         game.spawnPoint = new Vector3(0, 0, -4);
         game.startScreenUI = new GameObject().AddComponent<Canvas>();
@@ -70,7 +63,7 @@ public static class GameScene
         game.endScreenUI = new GameObject().AddComponent<Canvas>();
     }
 
-    // A prefab is kept inactive from the start, so it takes no part in frames.
+    // Inactive: takes no part in frames.
     static GameObject Prefab()
     {
         var prefab = new GameObject();
@@ -78,40 +71,36 @@ public static class GameScene
         return prefab;
     }
 
-    static void Collider(GameObject g, float radius, bool isTrigger)
+    static SphereCollider Collider(GameObject g, float radius)
     {
         var collider = g.AddComponent<SphereCollider>();
         collider.radius = radius;
-        collider.isTrigger = isTrigger;
+        return collider;
     }
 
-    static void Solid(GameObject g, float radius, int hitPoints, SpriteController explosion, float scale)
+    static GameObject Solid(GameObject g, float radius, int hitPoints)
     {
-        Collider(g, radius, false);
+        Collider(g, radius);
         var health = g.AddComponent<Health>();
         health.hitPoints = hitPoints;
         health.explosionSprite = explosion;
-        health.scale = scale;
+        health.scale = radius * 2;
+        return g;
     }
 
-    static AsteroidController Asteroid(float radius, int hitPoints, SpriteController explosion, AsteroidController[] spawnOnDeath)
+    static AsteroidController Asteroid(float radius, int hitPoints, params AsteroidController[] spawnOnDeath)
     {
-        var asteroid = Prefab();
-        asteroid.AddComponent<Rigidbody>();
-        Solid(asteroid, radius, hitPoints, explosion, radius * 2);
-        var controller = asteroid.AddComponent<AsteroidController>();
-        controller.spawnOnDeath = spawnOnDeath;
-        return controller;
+        var asteroid = Solid(Prefab(), radius, hitPoints).AddComponent<AsteroidController>();
+        asteroid.gameObject.AddComponent<Rigidbody>();
+        asteroid.spawnOnDeath = spawnOnDeath;
+        return asteroid;
     }
 
-    static EnemyController Enemy(EnemyType type, float forwardSpeed, SpriteController explosion)
+    static EnemyController Enemy(EnemyType type)
     {
-        var enemy = Prefab();
-        Solid(enemy, 0.5f, 1, explosion, 1);
-        Collider(enemy, 0.6f, true);
-        var controller = enemy.AddComponent<EnemyController>();
-        controller.type = type;
-        controller.forwardSpeed = forwardSpeed;
-        return controller;
+        var enemy = Solid(Prefab(), 0.5f, 1).AddComponent<EnemyController>();
+        Collider(enemy.gameObject, 0.6f).isTrigger = true;
+        enemy.type = type;
+        return enemy;
     }
 }

@@ -71,7 +71,7 @@ public class AsteroidController : MonoBehaviour
                 Vector2 randomDir = Random.insideUnitCircle;
                 Vector3 asDir = new Vector3(randomDir.x, 0, randomDir.y) ;
                 AsteroidController spawning = Instantiate(spawnOnDeath[i], transform.position + asDir, Quaternion.identity);
-                spawning.SetVelocity(speed * 0.9f, asDir);
+                spawning.SetVelocity(speed * 0.9f, asDir.normalized);
                 spawning.hitOtherAsteriods = false;
             }
         }

@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine: the frame, a plain physics pass, input and the other parts the game's scripts call.
+// Stand-in for the Unity engine: frames, plain physics, input and the rest the scripts call.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
-// The host's loop: the start and the tests run frames, and the editor's gizmo pass, through it.
 public static class Engine
 {
     static HashSet<(Collider, Collider)> touching = new();
@@ -13,22 +12,18 @@ public static class Engine
     {
         Gizmos.drawn.Clear();
         var scripts = Object.FindObjectsOfType<MonoBehaviour>();
-        foreach (var script in scripts)
-            if (!script.started && script.isActiveAndEnabled)
-            {
-                script.started = true;
-                script.Call("Start");
-            }
-        Array.ForEach(scripts, s => { if (s.isActiveAndEnabled) s.Call("Update"); });
+        Array.ForEach(scripts, s => { if (s.isActiveAndEnabled && !s.started) { s.started = true; s.Call("Start"); } });
+        Each("Update");
         Physics();
-        Array.ForEach(scripts, s => { if (s.isActiveAndEnabled) s.Call("LateUpdate"); });
+        Each("LateUpdate");
         Object.doomed.ForEach(Object.DestroyNow);
         Object.doomed.Clear();
         Input.mouseWasHeld = Input.mouseHeld;
         Time.time += Time.deltaTime;
+
+        void Each(string message) => Array.ForEach(scripts, s => { if (s.isActiveAndEnabled) s.Call(message); });
     }
 
-    // Velocity and spin move the bodies; colliders that begin to overlap are told so.
     static void Physics()
     {
         foreach (var body in Object.FindObjectsOfType<Rigidbody>())
@@ -43,36 +38,35 @@ public static class Engine
             {
                 SphereCollider a = colliders[i], b = colliders[j];
                 Vector3 between = b.transform.position - a.transform.position;
-                if (a.gameObject == b.gameObject || between.magnitude >= a.radius + b.radius || !now.Add((a, b)) || touching.Contains((a, b))) continue;
+                if (a.gameObject == b.gameObject || between.magnitude >= a.radius + b.radius || !now.Add((a, b)) || touching.Contains((a, b))
+                    || Object.doomed.Contains(a.gameObject) || Object.doomed.Contains(b.gameObject)) continue;
                 if (a.isTrigger || b.isTrigger)
                 {
                     a.gameObject.Send("OnTriggerEnter", b);
                     b.gameObject.Send("OnTriggerEnter", a);
                     continue;
                 }
-                Vector3 point = a.transform.position + between * (a.radius / (a.radius + b.radius));
-                a.gameObject.Send("OnCollisionEnter", new Collision { gameObject = b.gameObject, point = point });
-                b.gameObject.Send("OnCollisionEnter", new Collision { gameObject = a.gameObject, point = point });
+                Vector3 point = a.transform.position + between * (a.radius / (a.radius + b.radius)), normal = between.normalized;
+                if (a.GetComponent<Rigidbody>() is { } bodyA && b.GetComponent<Rigidbody>() is { } bodyB)
+                {
+                    // No bounce of their own.
+                    Vector3 closing = normal * (Math.Max(Vector3.Dot(bodyA.velocity - bodyB.velocity, normal), 0) / 2);
+                    bodyA.velocity -= closing;
+                    bodyB.velocity += closing;
+                }
+                a.gameObject.Send("OnCollisionEnter", new Collision(b.gameObject, point));
+                b.gameObject.Send("OnCollisionEnter", new Collision(a.gameObject, point));
             }
         touching = now;
     }
 
-    // As the editor's scene view does: each active script's OnDrawGizmos, recorded in Gizmos.drawn.
-    public static void DrawGizmos() => Array.ForEach(Object.FindObjectsOfType<MonoBehaviour>(), s =>
-    {
-        Gizmos.color = Color.white;
-        s.Call("OnDrawGizmos");
-    });
+    public static void DrawGizmos() => Array.ForEach(Object.FindObjectsOfType<MonoBehaviour>(), s => s.Call("OnDrawGizmos"));
 }
 
-public static class Time
-{
-    public static float deltaTime = 1 / 60f, time;
-}
+public static class Time { public static float deltaTime = 1 / 60f, time; }
 
 public enum KeyCode { W, A, S, D }
 
-// The start and the tests set what is held.
 public static class Input
 {
     public static HashSet<KeyCode> keysHeld = new();
@@ -81,8 +75,8 @@ public static class Input
     public static Vector3 mousePosition;
 
     public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
-    public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
-    public static bool GetMouseButtonUp(int button) => button == 0 && mouseWasHeld && !mouseHeld;
+    public static bool GetMouseButton(int button) => mouseHeld;
+    public static bool GetMouseButtonUp(int button) => mouseWasHeld && !mouseHeld;
 }
 
 public enum ForceMode { Force, Impulse }
@@ -94,31 +88,15 @@ public class Rigidbody : Component
     public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => velocity += mode == ForceMode.Impulse ? force : force * Time.deltaTime;
 }
 
-public class Collider : Component
-{
-    public bool isTrigger;
-}
+public class Collider : Component { public bool isTrigger; }
 
-public class SphereCollider : Collider
-{
-    public float radius = 0.5f;
-}
+public class SphereCollider : Collider { public float radius = 0.5f; }
 
-public struct ContactPoint
-{
-    public Vector3 point;
-}
+public struct ContactPoint { public Vector3 point; }
 
-public class Collision
+public record Collision(GameObject gameObject, Vector3 point)
 {
-    public GameObject gameObject;
-    internal Vector3 point;
-
-    public int GetContacts(ContactPoint[] contacts)
-    {
-        contacts[0].point = point;
-        return 1;
-    }
+    public int GetContacts(ContactPoint[] contacts) { contacts[0].point = point; return 1; }
 }
 
 // Looks straight down on an 800x600 screen whose centre lies below it.
@@ -128,11 +106,7 @@ public class Camera : Behaviour
 
     public static Camera main => Object.FindObjectOfType<Camera>();
 
-    public Ray ScreenPointToRay(Vector3 pixel)
-    {
-        Vector3 c = transform.position, offset = new(pixel.x - 400, 0, pixel.y - 300);
-        return new Ray(c + offset * (orthographicSize / 300), Vector3.down);
-    }
+    public Ray ScreenPointToRay(Vector3 pixel) => new(transform.position + new Vector3(pixel.x - 400, 0, pixel.y - 300) * (orthographicSize / 300), Vector3.down);
 }
 
 public static class Gizmos
@@ -145,21 +119,14 @@ public static class Gizmos
     public static void DrawWireSphere(Vector3 center, float radius) => drawn.Add($"sphere {center} {radius} {color}");
 }
 
-public static class Debug
-{
-    public static void DrawRay(Vector3 start, Vector3 dir) => Gizmos.drawn.Add($"debug ray {start} {dir}");
-}
+public static class Debug { public static void DrawRay(Vector3 start, Vector3 dir) => Gizmos.drawn.Add($"debug ray {start} {dir}"); }
 
 public class LineRenderer : Component
 {
     Vector3[] points = new Vector3[0];
-    public bool useWorldSpace = true;
+    public bool useWorldSpace;
 
-    public int positionCount
-    {
-        get => points.Length;
-        set => Array.Resize(ref points, value);
-    }
+    public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
 
     public void SetPosition(int index, Vector3 position) => points[index] = position;
     public Vector3 GetPosition(int index) => points[index];
@@ -167,27 +134,17 @@ public class LineRenderer : Component
 
 public class Canvas : Behaviour { }
 
-public class CanvasGroup : Component
-{
-    public float alpha = 1;
-}
+public class CanvasGroup : Component { public float alpha = 1; }
 
 public class Sprite : Object { }
 
-public class SpriteRenderer : Component
-{
-    public Sprite sprite;
-}
+public class SpriteRenderer : Component { public Sprite sprite; }
 
 public record struct Keyframe(float time, float value);
 
 // Straight lines between the keys, held past the ends.
-public class AnimationCurve
+public class AnimationCurve(params Keyframe[] keys)
 {
-    public Keyframe[] keys;
-
-    public AnimationCurve(params Keyframe[] keys) => this.keys = keys;
-
     public float Evaluate(float time)
     {
         int i = Array.FindIndex(keys, k => k.time > time);
@@ -200,11 +157,7 @@ public class AnimationCurve
 public static class Application
 {
     public static bool hasQuit;
-
     public static void Quit() => hasQuit = true;
 }
 
-public class RequireComponent : Attribute
-{
-    public RequireComponent(Type requiredComponent) { }
-}
+public class RequireComponent(Type requiredComponent) : Attribute { }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the vector and random maths that the game's scripts call.
+// Stand-in for the Unity engine: vectors, rotations and random numbers.
 using System;
 
 namespace UnityEngine;
@@ -39,22 +39,17 @@ public record struct Quaternion(float x, float y, float z, float w)
         return new(v.x, v.y, v.z, MathF.Cos(radians / 2));
     }
 
-    // Without roll: the scripts always look with Vector3.up as up.
+    // No roll: up is Vector3.up.
     public static Quaternion LookRotation(Vector3 forward, Vector3 upwards) =>
         Turn(MathF.Atan2(forward.x, forward.z), upwards)
         * Turn(MathF.Atan2(-forward.y, MathF.Sqrt(forward.x * forward.x + forward.z * forward.z)), new Vector3(1, 0, 0));
 
     public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
     {
-        t = Math.Clamp(t, 0, 1);
-        float dot = a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w, sign = dot < 0 ? -1 : 1;
-        float angle = MathF.Acos(Math.Min(dot * sign, 1)), sin = MathF.Sin(angle);
-        float wa = sin < 1e-4f ? 1 - t : MathF.Sin((1 - t) * angle) / sin;
-        float wb = sign * (sin < 1e-4f ? t : MathF.Sin(t * angle) / sin);
-        return new(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
+        var turn = b * new Quaternion(-a.x, -a.y, -a.z, a.w);
+        if (turn.w < 0) turn = new(-turn.x, -turn.y, -turn.z, -turn.w);
+        return Turn(2 * MathF.Acos(Math.Min(turn.w, 1)) * Math.Clamp(t, 0, 1), new(turn.x, turn.y, turn.z)) * a;
     }
-
-    public static Quaternion Inverse(Quaternion q) => new(-q.x, -q.y, -q.z, q.w);
 
     public static Quaternion operator *(Quaternion a, Quaternion b) => new(
         a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
@@ -74,19 +69,9 @@ public record struct Ray(Vector3 origin, Vector3 direction)
     public Vector3 GetPoint(float distance) => origin + direction * distance;
 }
 
-public struct Plane
+public record struct Plane(Vector3 inNormal, Vector3 inPoint)
 {
-    Vector3 normal;
-    float distance;
-
-    public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
-
-    public bool Raycast(Ray ray, out float enter)
-    {
-        float along = Vector3.Dot(ray.direction, normal);
-        enter = along == 0 ? 0 : -(Vector3.Dot(ray.origin, normal) + distance) / along;
-        return enter > 0;
-    }
+    public bool Raycast(Ray ray, out float enter) => (enter = Vector3.Dot(inPoint - ray.origin, inNormal) / Vector3.Dot(ray.direction, inNormal)) > 0;
 }
 
 public static class Mathf
@@ -105,14 +90,9 @@ public static class Random
     public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     public static int Range(int min, int max) => random.Next(min, max);
 
-    public static Vector2 insideUnitCircle
-    {
-        get
-        {
-            float angle = Range(0, 2 * MathF.PI), radius = MathF.Sqrt(Range(0f, 1f));
-            return new(MathF.Cos(angle) * radius, MathF.Sin(angle) * radius);
-        }
-    }
+    public static Vector2 insideUnitCircle => Polar(Range(0, 2 * MathF.PI), MathF.Sqrt(Range(0f, 1f)));
+
+    static Vector2 Polar(float angle, float radius) => new(MathF.Cos(angle) * radius, MathF.Sin(angle) * radius);
 }
 
 public record struct Color(float r, float g, float b, float a = 1)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: scene objects, components and transforms, as the game's scripts use them.
+// Stand-in for the Unity engine: scene objects, components and transforms.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -29,7 +29,6 @@ public class Object
         }
     }
 
-    // Copies the original's object with its components and children; references inside it point inside the copy.
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
     {
         var map = new Dictionary<Object, Object>();
@@ -50,9 +49,8 @@ public class Object
         var g = (GameObject)(map[t.gameObject] = (Object)t.gameObject.MemberwiseClone());
         scene.Add(g);
         g.components = t.gameObject.components.Select(c => (Component)(map[c] = (Object)c.MemberwiseClone())).ToList();
-        var copy = (Transform)map[t];
-        copy.children = t.children.Select(child => Clone(child, map)).ToList();
-        return copy;
+        t.gameObject.Children().ForEach(child => Clone(child.transform, map));
+        return (Transform)map[t];
     }
 
     public static T[] FindObjectsOfType<T>() where T : Object => scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
@@ -90,7 +88,9 @@ public class GameObject : Object
         if (value) Notify("OnEnable");
     }
 
-    internal List<GameObject> Tree() => transform.children.SelectMany(c => c.gameObject.Tree()).Prepend(this).ToList();
+    internal List<GameObject> Children() => scene.Where(g => g.transform.parent == transform).ToList();
+
+    internal List<GameObject> Tree() => Children().SelectMany(c => c.Tree()).Prepend(this).ToList();
 
     internal void Notify(string message) => Tree().Where(g => g.activeInHierarchy).ToList().ForEach(g => g.Send(message));
 
@@ -114,7 +114,6 @@ public class MonoBehaviour : Behaviour
 {
     internal bool started;
 
-    // Unity's messages are private methods of the scripts, called by name.
     internal void Call(string message, params object[] args) => GetType().GetMethod(message, Members)?.Invoke(this, args);
 }
 
@@ -122,30 +121,19 @@ public class Transform : Component
 {
     public Vector3 localPosition, localScale = new(1, 1, 1);
     public Quaternion localRotation = Quaternion.identity;
-    internal List<Transform> children = new();
-    Transform parentTransform;
+    public Transform parent;
 
-    public Transform parent
-    {
-        get => parentTransform;
-        set
-        {
-            parentTransform?.children.Remove(this);
-            parentTransform = value;
-            value?.children.Add(this);
-        }
-    }
-
+    // Set only on objects without a parent.
     public Vector3 position
     {
         get => parent ? parent.position + parent.rotation * localPosition : localPosition;
-        set => localPosition = parent ? Quaternion.Inverse(parent.rotation) * (value - parent.position) : value;
+        set => localPosition = value;
     }
 
     public Quaternion rotation
     {
         get => parent ? parent.rotation * localRotation : localRotation;
-        set => localRotation = parent ? Quaternion.Inverse(parent.rotation) * value : value;
+        set => localRotation = value;
     }
 
     public Vector3 forward => rotation * new Vector3(0, 0, 1);

@@ -1,7 +1,6 @@
-// Stand-in for the Unity engine: scene loading, from code that the start registers for each scene.
+// Stand-in for the Unity engine: a scene loads by running its registered builder.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.SceneManagement;
 
@@ -9,14 +8,13 @@ public enum LoadSceneMode { Single }
 
 public static class SceneManager
 {
-    // Stands for the built scene files: the start registers the code that builds each scene.
     public static Dictionary<string, Action> builders = new();
 
     public static void LoadScene(string sceneName, LoadSceneMode mode)
     {
-        Object.scene.ToList().ForEach(Object.DestroyNow);
+        Array.ForEach(Object.scene.ToArray(), Object.DestroyNow);
         builders[sceneName]();
-        foreach (var g in Object.scene.ToList())
+        foreach (var g in Object.scene.ToArray())
             if (g.activeInHierarchy) g.Send("OnEnable");
     }
 }
