@@ -81,7 +81,7 @@ public class GameTests
         Run(120);
         Assert.True(ship.forward.x > 0.9f);
         Input.mouseHeld = true;
-        Run(60);
+        Run(50);
         Assert.Equal(4, FindObjectsOfType<Bullet>().Length);
         Input.mouseHeld = false;
         Run(1);
@@ -116,7 +116,9 @@ public class GameTests
         Run(200, () => FindObjectOfType<AsteroidController>());
         var rock = FindObjectOfType<AsteroidController>().transform;
         Assert.Equal(spawner.spawnRadius, rock.position.magnitude, 1);
-        Assert.InRange(Vector3.Cross(rock.GetComponent<Rigidbody>().velocity.normalized, rock.position).magnitude, 0, spawner.targetRadiusMax);
+        var heading = rock.GetComponent<Rigidbody>().velocity * (1 / spawner.speed);
+        Assert.Equal(1, heading.magnitude, 3);
+        Assert.InRange(Vector3.Cross(heading, rock.position).magnitude, 0, spawner.targetRadiusMax);
     }
 
     [Fact]
@@ -161,7 +163,7 @@ public class GameTests
         Run(60);
         Assert.Equal(6 - chase.forwardSpeed, chase.transform.position.x, 2);
         Assert.Equal(-1, chase.transform.forward.x, 3);
-        Assert.InRange(spiral.transform.position.magnitude, 1, 8);
+        Assert.True(spiral.transform.position.x > 3 && spiral.transform.position.magnitude < 7.5f);
         Assert.Equal(6, lost.transform.position.z, 3);
     }
 

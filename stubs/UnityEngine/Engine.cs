@@ -49,7 +49,6 @@ public static class Engine
                 Vector3 point = a.transform.position + between * (a.radius / (a.radius + b.radius)), normal = between.normalized;
                 if (a.GetComponent<Rigidbody>() is { } bodyA && b.GetComponent<Rigidbody>() is { } bodyB)
                 {
-                    // No bounce of their own.
                     Vector3 closing = normal * (Math.Max(Vector3.Dot(bodyA.velocity - bodyB.velocity, normal), 0) / 2);
                     bodyA.velocity -= closing;
                     bodyB.velocity += closing;
@@ -99,7 +98,7 @@ public record Collision(GameObject gameObject, Vector3 point)
     public int GetContacts(ContactPoint[] contacts) { contacts[0].point = point; return 1; }
 }
 
-// Looks straight down on an 800x600 screen whose centre lies below it.
+// Looks straight down at the centre of an 800x600 screen.
 public class Camera : Behaviour
 {
     public float orthographicSize = 5;
@@ -142,7 +141,7 @@ public class SpriteRenderer : Component { public Sprite sprite; }
 
 public record struct Keyframe(float time, float value);
 
-// Straight lines between the keys, held past the ends.
+// Straight lines between keys.
 public class AnimationCurve(params Keyframe[] keys)
 {
     public float Evaluate(float time)
