@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour
             alphaTimer += Time.deltaTime;
             var group = startScreenUI.GetComponent<CanvasGroup>();
             group.alpha = startScreenAlpha.Evaluate(alphaTimer);
-            if (group.alpha < 0)
+            if (startScreenAlpha.Evaluate(alphaTimer) < 0)
             {
                 group.gameObject.SetActive(false);
             }

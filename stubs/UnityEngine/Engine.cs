@@ -101,11 +101,9 @@ public record Collision(GameObject gameObject, Vector3 point)
 // Looks straight down at the centre of an 800x600 screen.
 public class Camera : Behaviour
 {
-    public float orthographicSize = 5;
-
     public static Camera main => Object.FindObjectOfType<Camera>();
 
-    public Ray ScreenPointToRay(Vector3 pixel) => new(transform.position + new Vector3(pixel.x - 400, 0, pixel.y - 300) * (orthographicSize / 300), Vector3.down);
+    public Ray ScreenPointToRay(Vector3 pixel) => new(transform.position + new Vector3(pixel.x - 400, 0, pixel.y - 300) * (1 / 60f), Vector3.down);
 }
 
 public static class Gizmos
@@ -133,7 +131,7 @@ public class LineRenderer : Component
 
 public class Canvas : Behaviour { }
 
-public class CanvasGroup : Component { public float alpha = 1; }
+public class CanvasGroup : Component { public float alpha { get; set => field = Math.Clamp(value, 0, 1); } = 1; }
 
 public class Sprite : Object { }
 
