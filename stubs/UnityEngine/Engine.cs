@@ -98,7 +98,7 @@ public record Collision(GameObject gameObject, Vector3 point)
     public int GetContacts(ContactPoint[] contacts) { contacts[0].point = point; return 1; }
 }
 
-// Looks straight down at the centre of an 800x600 screen.
+// Looks down on an 800x600 screen, 60 pixels a unit.
 public class Camera : Behaviour
 {
     public static Camera main => Object.FindObjectOfType<Camera>();
