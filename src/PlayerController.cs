@@ -58,7 +58,6 @@ public class PlayerController : MonoBehaviour
 
     void Rotate()
     {
-        var objectPos = transform.position;
         Ray camRay = Camera.main.ScreenPointToRay(Input.mousePosition);
         if (mousePlane.Raycast(camRay, out float rayDistance))
         {
