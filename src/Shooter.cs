@@ -33,7 +33,7 @@ public class Shooter : MonoBehaviour
 
     void Shoot()
     {
-        var bullet = Instantiate(this.bullet, shootPoint.position, shootPoint.rotation);
+        Instantiate(bullet, shootPoint.position, shootPoint.rotation);
     }
 
     private void OnDrawGizmos()
