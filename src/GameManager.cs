@@ -42,8 +42,9 @@ public class GameManager : MonoBehaviour
         {
             alphaTimer += Time.deltaTime;
             var group = startScreenUI.GetComponent<CanvasGroup>();
-            group.alpha = startScreenAlpha.Evaluate(alphaTimer);
-            if (startScreenAlpha.Evaluate(alphaTimer) < 0)
+            float alpha = startScreenAlpha.Evaluate(alphaTimer);
+            group.alpha = alpha;
+            if (alpha < 0)
             {
                 group.gameObject.SetActive(false);
             }
